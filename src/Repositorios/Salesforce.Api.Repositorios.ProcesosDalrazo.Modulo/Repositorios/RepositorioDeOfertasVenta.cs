@@ -389,7 +389,7 @@ namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios
 				foreach (var (ggobstip_cod, comentario) in p_ggofelobs)
 					CreaObservacionLinea(p_empgrupo_cod, p_emp_cod, p_ggofetip_cod, p_n_ofe, p_ofertadet_n_lin!.Value, ggobstip_cod, comentario);
 			}
-			return new c.LineaCreada(p_ofertadet_n_lin!.Value, p_ofertadet_gaart_cod, "descrip sin definir", "ALM", p_ofertadet_c_uni1!.Value, p_ofertadet_pr_precio, p_ofertadet_pj_dtomed, p_ofertadet_i_neto!.Value);
+			return new c.LineaCreada(p_ofertadet_n_lin!.Value, p_ofertadet_gaart_cod, p_descrip, p_gaalmnom_cod, p_ofertadet_c_uni1!.Value, p_ofertadet_pr_precio, p_ofertadet_pj_dtomed, p_ofertadet_i_neto!.Value);
 		}
 
 		public void ActualizaLinea(string p_empgrupo_cod, string p_emp_cod, string p_ggofetip_cod, int p_n_ofe, int p_n_revision, int p_capitulo, int p_n_lin, JsonPatchOperacion[] p_valores)
@@ -495,7 +495,7 @@ namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios
 		public void ActualizaDirecion(string p_empgrupo_cod, string p_emp_cod, string p_ggofetip_cod, int p_n_ofe, int p_n_revision, string p_tipo, JsonPatchOperacion[] p_valores)
 		{
 			var (rsocdir_cod_existe, rsocdir_cod_dato, rsocdir_cod_valor) = JsonPatch.Extrae<string>(p_valores, "/rsocdir_cod");
-			var (rscodir_nom_existe, rscodir_nom_dato, rscodir_nom_valor) = JsonPatch.Extrae<string>(p_valores, "/rscodir_nom");
+			var (rscodir_nom_existe, rscodir_nom_dato, rscodir_nom_valor) = JsonPatch.Extrae<string>(p_valores, "/rsocdir_nom");
 			var (dir_existe, dir_dato, dir_valor) = JsonPatch.Extrae<string>(p_valores, "/dir");
 			var (cod_postal_existe, cod_postal_dato, cod_postal_valor) = JsonPatch.Extrae<string>(p_valores, "/cod_postal");
 			var (iso_cod_existe, iso_cod_dato, iso_cod_valor) = JsonPatch.Extrae<string>(p_valores, "/iso_cod");

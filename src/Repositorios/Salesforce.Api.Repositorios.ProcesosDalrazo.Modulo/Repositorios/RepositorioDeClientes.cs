@@ -1,6 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
-using Dalrazo.Bd.Cs_sf_pkg;
-using Dalrazo.Bd.Cs_sf_verif_pkg;
+using static Dalrazo.Bd.Cs_sf_pkg;
+using static Dalrazo.Bd.Cs_sf_verif_pkg;
 using Dalrazo.Bd.Servicios;
 using Dalrazo.CasosDeUso.Atributos;
 using Dalrazo.Filtros;
@@ -179,7 +179,7 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 		var v_web = JsonPatch.Extrae<string>(p_valores, "/web");
 		var v_monedas_cod = JsonPatch.Extrae<string>(p_valores, "/monedas_cod");
 		var v_idiomas_cod = JsonPatch.Extrae<string>(p_valores, "/idiomas_cod");
-		var v_ggestado_cod = JsonPatch.Extrae<string>(p_valores, "/gestado_cod");
+		var v_ggestado_cod = JsonPatch.Extrae<string>(p_valores, "/ggestado_cod");
 		var v_central_cod = JsonPatch.Extrae<int>(p_valores, "/central_cod");
 		var v_f_alta = JsonPatch.Extrae<DateTime>(p_valores, "/f_alta");
 		var v_f_baja = JsonPatch.Extrae<DateTime>(p_valores, "/f_baja");
