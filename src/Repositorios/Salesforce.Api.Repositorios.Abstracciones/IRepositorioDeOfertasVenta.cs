@@ -121,7 +121,7 @@ public interface IRepositorioDeOfertasVenta
 	public enum VerificacionOferta { noExisteCorrecto, noExisteIncorrecto, existeParcial, existeCorrecto, existeIncorrecto }
 
 	/// <summary>
-	/// Lee la última revisión de una oferta.
+	/// Lee una oferta.
 	/// </summary>
 	Oferta DameOferta(string p_empgrupo_cod, string p_emp_cod, string p_ggofetip_cod, int p_n_ofe);
 
