@@ -68,8 +68,8 @@ public static class Anfitrion
 			var v_interfaz = typeof(IRepositorioDeClientes).Assembly.GetTypes()
 				.Single(p => p.Name == v_peticion.GetProperty("repositorio").GetString());
 			var v_repositorio = v_ambito.ServiceProvider.GetRequiredService(v_interfaz);
-			var v_metodo = v_interfaz.GetMethod(v_peticion.GetProperty("metodo").GetString()!)
-				?? throw new MissingMethodException(v_interfaz.Name, v_peticion.GetProperty("metodo").GetString());
+			var v_nombre = v_peticion.GetProperty("metodo").GetString()!;
+			var v_metodo = v_interfaz.GetMethod(v_nombre) ?? throw new MissingMethodException(v_interfaz.Name, v_nombre);
 			var v_argumentos = v_peticion.TryGetProperty("argumentos", out var v_objeto) ? v_objeto : default;
 
 			// Argumentos por nombre de parámetro; una función se da con el nombre de un método del mismo repositorio.

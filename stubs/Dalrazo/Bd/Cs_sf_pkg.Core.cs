@@ -126,12 +126,6 @@ public static partial class Cs_sf_pkg
 	{
 		const string DondeCliente = "EMPGRUPO_COD = @p_empgrupo_cod and CLI_PRO = @p_clipro_cod and COD = @p_ggclipr_cod";
 
-		static object ClaveCliente(string p_empgrupo_cod, string p_clipro_cod, int p_ggclipr_cod)
-			=> new { EMPGRUPO_COD = p_empgrupo_cod, CLI_PRO = p_clipro_cod, COD = p_ggclipr_cod };
-
-		static object ClaveContacto(string p_contactip_cod, string p_contacto_nom)
-			=> new { CONTACTIP_COD = p_contactip_cod, NOMBRE = p_contacto_nom };
-
 		static string RazonSocial(IDbTransaction p_transaccion, string p_empgrupo_cod, string p_clipro_cod, int p_ggclipr_cod)
 			=> Valor<string>(p_transaccion, $"select RSOCIAL_COD from GGCLIPR where {DondeCliente}", new { p_empgrupo_cod, p_clipro_cod, p_ggclipr_cod });
 
@@ -292,8 +286,9 @@ public static partial class Cs_sf_pkg
 		public static void BORRA_CONTACTO(IDbTransaction p_transaccion, string p_empgrupo_cod, string p_emp_cod, string p_clipro_cod, int p_ggclipr_cod,
 			string p_contactip_cod, string p_contacto_nom, string p_idioma_cod)
 		{
-			Borra(p_transaccion, "CONTACLA", ClaveCliente(p_empgrupo_cod, p_clipro_cod, p_ggclipr_cod), ClaveContacto(p_contactip_cod, p_contacto_nom));
-			Borra(p_transaccion, "CONTACTO", ClaveCliente(p_empgrupo_cod, p_clipro_cod, p_ggclipr_cod), ClaveContacto(p_contactip_cod, p_contacto_nom));
+			object[] v_contacto = [ClaveCliente(p_empgrupo_cod, p_clipro_cod, p_ggclipr_cod), ClaveContacto(p_contactip_cod, p_contacto_nom)];
+			Borra(p_transaccion, "CONTACLA", v_contacto);
+			Borra(p_transaccion, "CONTACTO", v_contacto);
 		}
 
 		public static IEnumerable<IDAME_CONTACTO> DAME_CONTACTO(IDbTransaction p_transaccion, string p_empgrupo_cod, string p_clipro_cod, int p_ggclipr_cod,

@@ -13,16 +13,13 @@ public static partial class Cs_sf_verif_pkg
 	public static class CS_SF_VERIF_PKGCore
 	{
 		public static void VERIF_CLIPRO(IDbTransaction p_transaccion, string p_empgrupo_cod, string p_clipro_cod, int p_ggclipr_cod, out decimal? p_valor)
-			=> p_valor = Existe(p_transaccion, "GGCLIPR", new { EMPGRUPO_COD = p_empgrupo_cod, CLI_PRO = p_clipro_cod, COD = p_ggclipr_cod });
+			=> p_valor = Existe(p_transaccion, "GGCLIPR", ClaveCliente(p_empgrupo_cod, p_clipro_cod, p_ggclipr_cod));
 
 		public static void VERIF_CONTACTIP(IDbTransaction p_transaccion, string p_contactip_cod, out decimal? p_valor)
 			=> p_valor = Existe(p_transaccion, "CONTACTIP", new { p_contactip_cod });
 
 		public static void VERIF_CLIPRO_CONTAC(IDbTransaction p_transaccion, string p_empgrupo_cod, string p_clipro_cod, int p_ggclipr_cod,
 			string p_contactip_cod, string p_contacto_nom, out decimal? p_valor)
-			=> p_valor = Existe(p_transaccion, "CONTACTO", new
-			{
-				EMPGRUPO_COD = p_empgrupo_cod, CLI_PRO = p_clipro_cod, COD = p_ggclipr_cod, p_contactip_cod, NOMBRE = p_contacto_nom
-			});
+			=> p_valor = Existe(p_transaccion, "CONTACTO", ClaveCliente(p_empgrupo_cod, p_clipro_cod, p_ggclipr_cod), ClaveContacto(p_contactip_cod, p_contacto_nom));
 	}
 }

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Text.Json;
 using Dalrazo.Filtros;
+using Dalrazo.Jsons.Modelos;
 using Dapper;
 
 namespace Dalrazo.Bd;
@@ -27,7 +28,7 @@ internal static class Erp
 				if (!Operadores.Contains(v_condicion.Operador))
 					throw new ArgumentException($"Operador no admitido: {v_condicion.Operador}");
 				p_sql += $" where \"{Identificador(v_condicion.Campo)}\" {v_condicion.Operador} @valor";
-				v_parametros.Add("valor", Plano(v_condicion.Valor));
+				v_parametros.Add("valor", JsonPatch.Plano(v_condicion.Valor));
 			}
 			if (v_opciones.Orden is { } v_orden)
 				p_sql += $" order by \"{Identificador(v_orden.Campo)}\"" + (v_orden.Descendente ? " desc" : "");
@@ -43,14 +44,6 @@ internal static class Erp
 
 	static string Identificador(string p_campo) => p_campo.All(p => char.IsAsciiLetterOrDigit(p) || p == '_') && p_campo != ""
 		? p_campo : throw new ArgumentException($"Campo no válido: {p_campo}");
-
-	static object? Plano(object? p_valor) => p_valor is not JsonElement v_json ? p_valor : v_json.ValueKind switch
-	{
-		JsonValueKind.String => v_json.GetString(),
-		JsonValueKind.Number => v_json.GetDouble(),
-		JsonValueKind.True or JsonValueKind.False => v_json.GetBoolean(),
-		_ => null
-	};
 
 	public static int Ejecuta(IDbTransaction p_transaccion, string p_sql, object p_parametros)
 		=> p_transaccion.Connection!.Execute(p_sql, p_parametros, p_transaccion);
@@ -94,11 +87,12 @@ internal static class Erp
 	public static int Modifica(IDbTransaction p_transaccion, string p_tabla, object[] p_clave, params (string, object?, string)[] p_cambios)
 	{
 		var v_clave = Campos(p_clave);
+		var v_donde = Donde(v_clave);
 		var v_cambios = p_cambios.Where(p => p.Item3 == "S").ToArray();
 		foreach (var (v_columna, v_valor, _) in v_cambios)
 			v_clave["n_" + v_columna] = v_valor;
 		return v_cambios.Length == 0 ? 0 : Ejecuta(p_transaccion,
-			$"update {p_tabla} set {string.Join(", ", v_cambios.Select(p => $"{p.Item1} = @n_{p.Item1}"))} where {Donde(Campos(p_clave))}", v_clave);
+			$"update {p_tabla} set {string.Join(", ", v_cambios.Select(p => $"{p.Item1} = @n_{p.Item1}"))} where {v_donde}", v_clave);
 	}
 
 	/// <summary>
@@ -139,6 +133,12 @@ internal static class Erp
 		if (v_filas == 0)
 			throw new InvalidOperationException($"No hay {p_sf_codtipo} con la clave {p_cod}");
 	}
+
+	public static object ClaveCliente(string p_empgrupo_cod, string p_clipro_cod, int p_ggclipr_cod)
+		=> new { EMPGRUPO_COD = p_empgrupo_cod, CLI_PRO = p_clipro_cod, COD = p_ggclipr_cod };
+
+	public static object ClaveContacto(string p_contactip_cod, string p_contacto_nom)
+		=> new { CONTACTIP_COD = p_contactip_cod, NOMBRE = p_contacto_nom };
 
 	/// <summary>
 	/// Columnas y valores de las partes (objetos anónimos): el nombre de la propiedad sin "p_", en mayúsculas.

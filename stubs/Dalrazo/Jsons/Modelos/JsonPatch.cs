@@ -46,7 +46,8 @@ public static class JsonPatch
 	static T? Convierte<T>(object? p_valor)
 		=> p_valor == null ? default : JsonSerializer.SerializeToElement(p_valor).Deserialize<T>();
 
-	static object? Plano(object? p_valor) => p_valor is not JsonElement v_json ? p_valor : v_json.ValueKind switch
+	// Valor JSON como valor simple (texto, número, booleano o null), también para las opciones de listado del ERP.
+	internal static object? Plano(object? p_valor) => p_valor is not JsonElement v_json ? p_valor : v_json.ValueKind switch
 	{
 		JsonValueKind.String => v_json.GetString(),
 		JsonValueKind.Number => v_json.GetDecimal(),
