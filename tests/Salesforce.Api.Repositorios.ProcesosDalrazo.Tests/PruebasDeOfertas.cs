@@ -51,6 +51,11 @@ public class PruebasDeOfertas : Prueba
 		Assert.Equal(("Q1", 1, 1), (v_revision.Sf_quote, v_revision.N_revision, v_revision.Ggclipr_cod));
 		Assert.Equal("Q2", Assert.Single(ofertas.DameRevisiones("G1", "E1", "OV", 2, null!, null!, null, null)).Sf_quote);
 		Assert.Throws<InvalidOperationException>(() => ofertas.DameRevision("G1", "E1", "OV", 1, 2));
+
+		// Una segunda revisión (datos del ERP): la oferta se lee en su última revisión.
+		unidadDeTrabajo.Transaccion.Connection!.Execute("insert into GGOFECAB (EMPGRUPO_COD, EMP_COD, CLI_PRO, GGOFETIP_COD, N_OFE, N_REVISION, SF_QUOTE, GGCLIPR_COD, F_OFE, GGESTADO_COD, MONEDAS_COD, I_LINEXT, I_OFEEXT) values ('G1', 'E1', 'V', 'OV', 1, 2, 'Q1', 1, '2026-12-12', 'ENV', 'EUR', 0, 0)", null, unidadDeTrabajo.Transaccion);
+		var v_ultima = ofertas.DameOferta("G1", "E1", "OV", 1);
+		Assert.Equal((2, "ENV"), (v_ultima.N_revision, v_ultima.Ggestado_cod));
 	}
 
 	[Fact]

@@ -29,7 +29,7 @@ namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios
 
 		public c.Oferta DameOferta(string p_empgrupo_cod, string p_emp_cod, string p_ggofetip_cod, int p_n_ofe)
 		{
-			var ggofecab = data.DAME_GGOFECAB(Transaccion, p_empgrupo_cod, p_emp_cod, "V", p_ggofetip_cod, p_n_ofe).Single();
+			var ggofecab = data.DAME_GGOFECAB(Transaccion, p_empgrupo_cod, p_emp_cod, "V", p_ggofetip_cod, p_n_ofe).OrderBy(p => p.N_REVISION).Last();
 			return DameOferta(p_empgrupo_cod, p_emp_cod, ggofecab);
 		}
 
