@@ -12,7 +12,7 @@ using static Dalrazo.Salesforce.Api.Repositorios.Abstracciones.IRepositorioDeCli
 namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios;
 
 /// <summary>
-/// Repositortio de clientes para procesos Dalrazo.
+/// Repositorio de clientes para procesos Dalrazo.
 /// </summary>
 [Repositorio(typeof(IRepositorioDeClientes), ServiceLifetime.Scoped)]
 public class RepositorioDeClientes : IRepositorioDeClientes
@@ -327,7 +327,7 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 		var v_ggcliclasi = JsonPatch.ExtraeObjeto(p_valores, "/ggcliclasi");
 		
 		if (v_ggcliclasi != null)
-			foreach (var (v_nombre, v_path, v_conValor, v_nuevoValor, v_valor) in
+			foreach (var (v_nombre, v_path, v_conValor, v_dato, v_valor) in
 				v_ggcliclasi)
 				{
 					CS_SF_PKGCore.MODIFICA_CLASIF_CLI(
@@ -338,7 +338,7 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 						p_ggclipr_cod: p_ggclipr_cod,
 						p_ggclatip_cod: v_path,
 						p_ggclasif_cod_vn: Convert.ToString(v_valor),
-						p_ggclasif_cod_vv: Convert.ToString(v_nuevoValor),
+						p_ggclasif_cod_vv: Convert.ToString(v_dato),
 						p_ggclasif_cod_sn: v_conValor ? "S" : "N",
 						p_idioma_cod: idioma.CultureInfo.Name);
 				}
@@ -347,7 +347,7 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 		var v_ggcliprobs = JsonPatch.ExtraeObjeto(p_valores, "/ggcliprobs");
 		
 		if (v_ggcliprobs != null)
-			foreach (var (v_nombre, v_path, v_conValor, v_nuevoValor, v_valor) in
+			foreach (var (v_nombre, v_path, v_conValor, v_dato, v_valor) in
 				v_ggcliprobs)
 				{
 					CS_SF_PKGCore.MODIFICA_OBS_CLI(
@@ -357,7 +357,7 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 						p_clipro_cod: Tip_vc,
 						p_ggclipr_cod: p_ggclipr_cod,
 						p_ggobstip_cod: v_path,
-						p_ggcliprobs_vv: Convert.ToString(v_nuevoValor),
+						p_ggcliprobs_vv: Convert.ToString(v_dato),
 						p_ggcliprobs_vn: Convert.ToString(v_valor),
 						p_ggcliprobs_sn: v_conValor ? "S" : "N",
 						p_idioma_cod: idioma.CultureInfo.Name);
@@ -845,7 +845,7 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 		var v_ggcliclasi = JsonPatch.ExtraeObjeto(p_valores, "/ggcliclasi");
 		
 		if (v_ggcliclasi != null)
-			foreach (var (v_nombre, v_path, v_conValor, v_nuevoValor, v_valor) in
+			foreach (var (v_nombre, v_path, v_conValor, v_dato, v_valor) in
 				v_ggcliclasi)
 				{
 					CS_SF_PKGCore.MODIFICA_CONTACLA(
@@ -858,7 +858,7 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 						p_contacto_nom: p_nombre,
 						p_ggclatip_cod: v_path,
 						p_ggclasif_cod_vn: Convert.ToString(v_valor),
-						p_ggclasif_cod_vv: Convert.ToString(v_nuevoValor),
+						p_ggclasif_cod_vv: Convert.ToString(v_dato),
 						p_ggclasif_cod_sn: v_conValor ? "S" : "N",
 						p_idioma_cod: idioma.CultureInfo.Name);
 				}
@@ -1045,8 +1045,8 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 	JsonPatchOperacion[] p_peticion)
 	{
 		// Extraemos los parámetros de la petición.
-		var v_rscodir_cod = JsonPatch.Extrae<string>(p_peticion, "/rsocdir_cod");
-		var v_rscodir_nom = JsonPatch.Extrae<string>(p_peticion, "/rsocdir_nom");
+		var v_rsocdir_cod = JsonPatch.Extrae<string>(p_peticion, "/rsocdir_cod");
+		var v_rsocdir_nom = JsonPatch.Extrae<string>(p_peticion, "/rsocdir_nom");
 		var v_dir = JsonPatch.Extrae<string>(p_peticion, "/dir");
 		var v_cod_postal = JsonPatch.Extrae<string>(p_peticion, "/cod_postal");
 		var v_poblac_cod = JsonPatch.Extrae<string>(p_peticion, "/poblac_cod");
@@ -1066,9 +1066,9 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 			p_clipro_cod: Tip_vc,
 			p_ggclipr_cod: p_ggclipr_cod,
 			p_tipo: p_tipo,
-			p_rsocdir_nom: v_rscodir_nom.Item3,
-			v_rscodir_nom.Item2,
-			p_rsocdir_nom_sn: v_rscodir_nom.Item1 ? "S" : "N",
+			p_rsocdir_nom: v_rsocdir_nom.Item3,
+			v_rsocdir_nom.Item2,
+			p_rsocdir_nom_sn: v_rsocdir_nom.Item1 ? "S" : "N",
 			p_dir: v_dir.Item3,
 			v_dir.Item2,
 			p_dir_sn: v_dir.Item1 ? "S" : "N",
@@ -1099,9 +1099,9 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 			p_ggmenvio_cod: v_ggmenvio_cod.Item3,
 			v_ggmenvio_cod.Item2,
 			p_ggmenvio_cod_sn: v_ggmenvio_cod.Item1 ? "S" : "N",
-			p_rsocdir_cod: v_rscodir_cod.Item3,
-			v_rscodir_cod.Item2,
-			p_rsocdir_cod_sn: v_rscodir_cod.Item1 ? "S" : "N",
+			p_rsocdir_cod: v_rsocdir_cod.Item3,
+			v_rsocdir_cod.Item2,
+			p_rsocdir_cod_sn: v_rsocdir_cod.Item1 ? "S" : "N",
 			p_idioma: idioma.CultureInfo.Name);
 	}
 	#endregion

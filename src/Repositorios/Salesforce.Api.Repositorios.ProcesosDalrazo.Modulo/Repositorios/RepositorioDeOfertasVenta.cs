@@ -104,7 +104,7 @@ namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios
 			return new c.OfertaCreada(p_ggofetip_cod, n_ofe, n_revision, p_ggclipr_cod, p_f_ofe, i_ofeext, capitulosCreados.ToArray());
 		}
 
-		private (int n_ofe, int n_revision, decimal i_ofeexeternat) IniciaCreaCabecera(string p_empgrupo_cod, string p_emp_cod, string p_sf_quote, string p_sf_oportunidad, string p_ggofetip_cod, int p_ggclipr_cod, DateTime p_f_ofe, string p_ggestado_cod, string? p_su_ref_ofe, string p_ggestcampa_cod, string p_monedas_cod, string? p_rsocdir_env, string? p_rsocdir_fac)
+		private (int n_ofe, int n_revision, decimal i_ofeext) IniciaCreaCabecera(string p_empgrupo_cod, string p_emp_cod, string p_sf_quote, string p_sf_oportunidad, string p_ggofetip_cod, int p_ggclipr_cod, DateTime p_f_ofe, string p_ggestado_cod, string? p_su_ref_ofe, string p_ggestcampa_cod, string p_monedas_cod, string? p_rsocdir_env, string? p_rsocdir_fac)
 		{
 			data.CREA_GGOFECAB(Transaccion,
 				p_empgrupo_cod,
@@ -199,17 +199,17 @@ namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios
 			return (p_ofertadet_n_lin!.Value, p_ofertadet_pr_precio, p_ofertadet_pj_dtomed, p_ofertadet_i_neto!.Value);
 		}
 
-		private void CreaObservacionLinea(string p_empgrupo_cod, string p_emp_cod, string p_ggofetip_cod, int v_n_ofe, int v_n_lin, string v_ggobstip_cod, string v_comentario)
+		private void CreaObservacionLinea(string p_empgrupo_cod, string p_emp_cod, string p_ggofetip_cod, int p_n_ofe, int p_n_lin, string p_ggobstip_cod, string p_comentario)
 		{
 			data.CREA_OBS_OFELIN(Transaccion,
 				p_empgrupo_cod,
 				p_emp_cod,
 				"V",
 				p_ggofetip_cod,
-				v_n_ofe,
-				v_n_lin,
-				v_ggobstip_cod,
-				v_comentario,
+				p_n_ofe,
+				p_n_lin,
+				p_ggobstip_cod,
+				p_comentario,
 				idioma.CultureInfo.Name);
 		}
 
@@ -495,7 +495,7 @@ namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios
 		public void ActualizaDirecion(string p_empgrupo_cod, string p_emp_cod, string p_ggofetip_cod, int p_n_ofe, int p_n_revision, string p_tipo, JsonPatchOperacion[] p_valores)
 		{
 			var (rsocdir_cod_existe, rsocdir_cod_dato, rsocdir_cod_valor) = JsonPatch.Extrae<string>(p_valores, "/rsocdir_cod");
-			var (rscodir_nom_existe, rscodir_nom_dato, rscodir_nom_valor) = JsonPatch.Extrae<string>(p_valores, "/rsocdir_nom");
+			var (rsocdir_nom_existe, rsocdir_nom_dato, rsocdir_nom_valor) = JsonPatch.Extrae<string>(p_valores, "/rsocdir_nom");
 			var (dir_existe, dir_dato, dir_valor) = JsonPatch.Extrae<string>(p_valores, "/dir");
 			var (cod_postal_existe, cod_postal_dato, cod_postal_valor) = JsonPatch.Extrae<string>(p_valores, "/cod_postal");
 			var (iso_cod_existe, iso_cod_dato, iso_cod_valor) = JsonPatch.Extrae<string>(p_valores, "/iso_cod");
@@ -514,9 +514,9 @@ namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios
 				p_ggofetip_cod,
 				p_n_ofe,
 				p_tipo,
-				rscodir_nom_valor,
-				rscodir_nom_dato,
-				rscodir_nom_existe ? "S" : "N",
+				rsocdir_nom_valor,
+				rsocdir_nom_dato,
+				rsocdir_nom_existe ? "S" : "N",
 				dir_valor,
 				dir_dato,
 				dir_existe ? "S" : "N",
