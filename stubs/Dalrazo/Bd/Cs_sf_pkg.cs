@@ -231,10 +231,10 @@ public static partial class Cs_sf_pkg
 			+ $" where {DondeRevision} and N_CAPITULO = @n_capitulo and (@n_lin is null or N_LIN = @n_lin)",
 			new { empgrupo_cod, emp_cod, cli_pro, ggofetip_cod, n_ofe, n_revision, n_capitulo, n_lin }, optionsListado);
 
-	public static IEnumerable<IDAME_GAXCLASI> DAME_GAXCLASI(IDbTransaction transaccion, string empgrupo_cod, string emp_cod, string cli_pro, string ggofetip_cod, decimal? n_ofe, decimal? n_lin)
+	public static IEnumerable<IDAME_GAXCLASI> DAME_GAXCLASI(IDbTransaction transaccion, string empgrupo_cod, string emp_cod, string cli_pro, string ggofetip_cod, int? n_ofe, int? n_lin)
 		=> Lee<IDAME_GAXCLASI>(transaccion, $"select * from GAXCLASI where {DondeOferta} and N_LIN = @n_lin", new { empgrupo_cod, emp_cod, cli_pro, ggofetip_cod, n_ofe, n_lin });
 
-	public static IEnumerable<IDAME_GXOBSLIN> DAME_GXOBSLIN(IDbTransaction transaccion, string empgrupo_cod, string emp_cod, string cli_pro, string ggofetip_cod, decimal? n_ofe, decimal? n_lin)
+	public static IEnumerable<IDAME_GXOBSLIN> DAME_GXOBSLIN(IDbTransaction transaccion, string empgrupo_cod, string emp_cod, string cli_pro, string ggofetip_cod, int? n_ofe, int? n_lin)
 		=> Lee<IDAME_GXOBSLIN>(transaccion, $"select * from GXOBSLIN where {DondeOferta} and N_LIN = @n_lin", new { empgrupo_cod, emp_cod, cli_pro, ggofetip_cod, n_ofe, n_lin });
 
 	public static void MODIFICA_GGOFELIN(IDbTransaction transaccion, string empgrupo_cod, string emp_cod, string cli_pro, string ggofetip_cod, decimal? n_ofe,

@@ -94,11 +94,9 @@ namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios
 						foreach (var (ggobstip_cod, comentario) in l.Ggofelobs)
 							CreaObservacionLinea(p_empgrupo_cod, p_emp_cod, p_ggofetip_cod, n_ofe, n_lin, ggobstip_cod, comentario);
 					}
-					var lineaCreada = new c.LineaCreada(n_lin, l.Gaart_cod, l.Descrip, l.Gaalmnom_cod, l.C_uni1, pr_precio, pj_dtomed, i_netoext);
-					lineasCreadas.Add(lineaCreada);
+					lineasCreadas.Add(new c.LineaCreada(n_lin, l.Gaart_cod, l.Descrip, l.Gaalmnom_cod, l.C_uni1, pr_precio, pj_dtomed, i_netoext));
 				}
-				var capituloCreado = new c.CapituloCreado(capitulo, nuevoCapitulo.Descrip, lineasCreadas.ToArray());
-				capitulosCreados.Add(capituloCreado);
+				capitulosCreados.Add(new c.CapituloCreado(capitulo, nuevoCapitulo.Descrip, lineasCreadas.ToArray()));
 			}
 
 			return new c.OfertaCreada(p_ggofetip_cod, n_ofe, n_revision, p_ggclipr_cod, p_f_ofe, i_ofeext, capitulosCreados.ToArray());
@@ -122,7 +120,7 @@ namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios
 				p_rsocdir_env,
 				p_rsocdir_fac,
 				idioma.CultureInfo.Name,
-				out var v_oferta,
+				out var _,
 				out var p_ggofecab_n_ofe,
 				out var p_ggofecab_n_revision,
 				out var p_ggofecab_i_ofeext);
@@ -348,8 +346,8 @@ namespace Dalrazo.Salesforce.Api.Repositorios.ProcesosDalrazo.Repositorios
 
 		private c.Linea DameLinea(string p_empgrupo_cod, string p_emp_cod, IDAME_GGOFELIN p_ggofelin)
 		{
-			var clasificaciones = data.DAME_GAXCLASI(Transaccion, p_empgrupo_cod, p_emp_cod, "V", p_ggofelin.GGOFETIP_COD, p_ggofelin.N_OFE.HasValue ? (decimal?)p_ggofelin.N_OFE.Value : null, p_ggofelin.N_LIN.HasValue ? (decimal?)p_ggofelin.N_LIN.Value : null).ToDictionary(p => p.GACLATIP_COD, p => p.GACLASIF);
-			var observaciones = data.DAME_GXOBSLIN(Transaccion, p_empgrupo_cod, p_emp_cod, "V", p_ggofelin.GGOFETIP_COD, p_ggofelin.N_OFE.HasValue ? (decimal?)p_ggofelin.N_OFE.Value : null, p_ggofelin.N_LIN.HasValue ? (decimal?)p_ggofelin.N_LIN.Value : null).ToDictionary(p => p.GGOBSTIP_COD, p => p.COMENTARIO);
+			var clasificaciones = data.DAME_GAXCLASI(Transaccion, p_empgrupo_cod, p_emp_cod, "V", p_ggofelin.GGOFETIP_COD, p_ggofelin.N_OFE, p_ggofelin.N_LIN).ToDictionary(p => p.GACLATIP_COD, p => p.GACLASIF);
+			var observaciones = data.DAME_GXOBSLIN(Transaccion, p_empgrupo_cod, p_emp_cod, "V", p_ggofelin.GGOFETIP_COD, p_ggofelin.N_OFE, p_ggofelin.N_LIN).ToDictionary(p => p.GGOBSTIP_COD, p => p.COMENTARIO);
 			return new c.Linea(p_ggofelin.GGOFETIP_COD, p_ggofelin.DESCRIP, p_ggofelin.PJ_DTOMED, p_ggofelin.N_OFE, p_ggofelin.N_REVISION, p_ggofelin.N_LIN, p_ggofelin.SF_GGOFELIN, p_ggofelin.SF_QUOTE, p_ggofelin.GAART_COD, p_ggofelin.C_UNI1, p_ggofelin.PR_PRECIO, p_ggofelin.I_BRUTOEMP, p_ggofelin.I_NETOEXT, clasificaciones, observaciones);
 		}
 
