@@ -375,7 +375,7 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 		int p_ggclipr_cod,
 		string p_sf_cod)
 	{
-		string v_key = string.Join(';', "V", p_ggclipr_cod);
+		string v_key = string.Join(';', Tip_vc, p_ggclipr_cod);
 		
 		CS_SF_PKGCore.ACTUALIZA_CAMPOS_SF(
 			Transaccion,
@@ -399,7 +399,7 @@ public class RepositorioDeClientes : IRepositorioDeClientes
 		string p_nombre,
 		string p_sf_cod)
 	{
-		string v_key = string.Join(';', "V", p_ggclipr_cod, p_contactip_cod, p_nombre);
+		string v_key = string.Join(';', Tip_vc, p_ggclipr_cod, p_contactip_cod, p_nombre);
 
 		CS_SF_PKGCore.ACTUALIZA_CAMPOS_SF(
 			Transaccion,
